@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+using HeatLoadLibrary.DataClass;
+using HeatLoadLibrary.Function;
+using HeatLoadLibrary.Optimization;
+using HeatLoadLibrary.Static;
+
+namespace HeatLoadEATest
+{
+    internal class Program
+    {
+        private static void Main(string[] args)
+        {
+            PowerItem[] powerItems = null;
+            {
+                //Initialize inputs
+                var serializer = new DataContractSerializer(typeof(PowerItem[]));
+                using (var fileStream = new System.IO.FileStream("Data\\PowerItems.xml", System.IO.FileMode.OpenOrCreate))
+                {
+                    powerItems = (PowerItem[])serializer.ReadObject(fileStream);
+                }
+            }
+
+            IList<BindableCoefficients> powerCoefficients = null;
+            {
+                //Initialize inputs
+                var serializer = new DataContractSerializer(typeof(System.Collections.Generic.Dictionary<string, VariableCoefficient[]>));
+                using (var fileStream = new System.IO.FileStream("Data\\PowerCoefficients.xml", System.IO.FileMode.OpenOrCreate))
+                {
+                    powerCoefficients = (IList<BindableCoefficients>)serializer.ReadObject(fileStream);
+                }
+            }
+
+            double airPreheaterT = 22.12;
+
+            double[] positionMins = Helpers.GetMins(powerCoefficients);
+            double[] positionMaxs = Helpers.GetMaxs(powerCoefficients);
+
+            IFunction2 powerFunction = new Function2Power(
+                new Function1TimeEgh("test", new Function1Egh(airPreheaterT), new Function1Egh(airPreheaterT)), new Function1Glc()); //x1 = Time, x2 = Egh, b0 = Glc
+
+            var fitnessFunction = new Fitness2Power(
+                positionMins, positionMaxs, powerItems, powerFunction);
+
+            int populationSize = 50;
+            int arrayLength = powerFunction.ArrayLength;
+            double[][] populatePositions =
+            Helpers.PopulateUniformly(positionMins, positionMaxs, populationSize, arrayLength);
+
+            IEvolutionAlgorithm ea = new EvolutionAlgorithmSPSO(populatePositions, 30000);
+
+            while (!ea.IsLastIteration)
+            {
+                double[][] positions = ea.GetPositionsToEvaluate();
+                double[] values = positions.Select(values1 => fitnessFunction.Evaluate(values1)).ToArray();
+                ea.UpdatePositions(values);
+                Console.WriteLine("" + ea.BestFitness + " iterace = " + ea.NumberOfEvaluations);
+            }
+        }
+    }
+}

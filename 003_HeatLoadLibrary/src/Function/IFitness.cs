@@ -1,0 +1,9 @@
+namespace HeatLoadLibrary.Function
+{
+    public interface IFitness
+    {
+        int ArrayLength { get; }
+
+        double Evaluate(double[] values);
+    }
+}
