@@ -29,7 +29,8 @@ namespace HeatLoadEATest
                 var serializer = new DataContractSerializer(typeof(System.Collections.Generic.Dictionary<string, VariableCoefficient[]>));
                 using (var fileStream = new System.IO.FileStream("Data\\PowerCoefficients.xml", System.IO.FileMode.OpenOrCreate))
                 {
-                    powerCoefficients = (IList<BindableCoefficients>)serializer.ReadObject(fileStream);
+                    powerCoefficients = ((Dictionary<string, VariableCoefficient[]>)serializer.ReadObject(fileStream))
+                        .Select(o => new BindableCoefficients(o.Key, o.Value)).ToList();
                 }
             }
 
@@ -38,8 +39,9 @@ namespace HeatLoadEATest
             double[] positionMins = Helpers.GetMins(powerCoefficients);
             double[] positionMaxs = Helpers.GetMaxs(powerCoefficients);
 
-            IFunction2 powerFunction = new Function2Power(
-                new Function1TimeEgh("test", new Function1Egh(airPreheaterT), new Function1Egh(airPreheaterT)), new Function1Glc()); //x1 = Time, x2 = Egh, b0 = Glc
+            var coefficients = powerCoefficients.ToDictionary(o => o.Name);
+            IFunction2 powerFunction = new Function2Power(new Function1Glc(coefficients["glc"]),
+                new Function1TimeEgh("test", new Function1Egh(airPreheaterT, coefficients["egh1"]), new Function1Egh(airPreheaterT, coefficients["egh2"]))); //x1 = Glc, x2 = Time
 
             var fitnessFunction = new Fitness2Power(
                 positionMins, positionMaxs, powerItems, powerFunction);

@@ -135,7 +135,7 @@ namespace HeatLoadLibrary.Static
             DateTime to,
             double R)
         {
-            List<Calculation> result = measurements.Where(o => o.DateTime >= from && o.DateTime <= to).Select(
+            List<Calculation> result = measurements.Select(
                 (measurement, index) =>
                 {
                     int backDelay = HeatMath.BackwardDelay(R, index, measurements);
@@ -159,7 +159,7 @@ namespace HeatLoadLibrary.Static
                         Power = power
                     };
                     return calc;
-                }).ToList();
+                }).Where(o => o.DateTime >= from && o.DateTime <= to).ToList();
             return result;
         }
 
