@@ -199,7 +199,7 @@ namespace HeatLoadExcel.Service
                     break;
             }
 
-            var f3p = new Function3Power(pcl, tF_hp, tFL_hp);
+            var f3p = new Function3Power(pcl, tFL_hp, tF_hp);
 
             f3p.CoefficientsFromArray(Helpers.GetValues(f3p.BindableCoefficientsList));
 

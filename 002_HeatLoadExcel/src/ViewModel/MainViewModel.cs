@@ -16,7 +16,6 @@ using System.Windows;
 using System.Windows.Media.Media3D;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using HeatLoadLibrary.CNTK;
 using HeatLoadLibrary.DataClass;
 
 namespace HeatLoadExcel.ViewModel

@@ -1,0 +1,9 @@
+using System;
+
+namespace HeatLoadExcel.Service
+{
+    public interface IWeatherPredicitionService
+    {
+        double GetOutDoorTemperature(DateTime dateTime);
+    }
+}
