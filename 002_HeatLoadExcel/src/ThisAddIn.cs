@@ -1,3 +1,8 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using HeatLoadExcel.Common;
+using HeatLoadExcel.View;
 using Excel = Microsoft.Office.Interop.Excel;
 
 namespace HeatLoadExcel
@@ -13,6 +18,20 @@ namespace HeatLoadExcel
         {
             Application = application;
             Globals.ThisAddIn = this;
+        }
+
+        /// <summary>
+        /// Called by the host once the add-in is loaded: shows the views, a tab each, on their view models
+        /// </summary>
+        public void ThisAddIn_Startup(object sender, EventArgs e)
+        {
+            var tabs = new TabControl();
+            tabs.Items.Add(new TabItem { Header = "Power", Content = new PowerView { DataContext = MyResources.PowerViewModel } });
+            tabs.Items.Add(new TabItem { Header = "Prediction", Content = new PredictionView { DataContext = MyResources.PredictionViewModel } });
+            tabs.Items.Add(new TabItem { Header = "Heat exchanger", Content = new DeltaHotView { DataContext = MyResources.DeltaHotViewModel } });
+            tabs.Items.Add(new TabItem { Header = "Surfaces", Content = new SurfaceView { DataContext = MyResources.DeltaHotViewModel } });
+            tabs.Items.Add(new TabItem { Header = "Sliders", Content = new SlidersView() });
+            new Window { Title = "HeatLoad", Content = tabs }.Show();
         }
     }
 }
