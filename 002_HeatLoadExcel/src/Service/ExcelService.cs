@@ -210,12 +210,7 @@ namespace HeatLoadExcel.Service
         {
             string txt = $"{componentName}.{coefficientName}";
 
-            if (Globals.ThisAddIn.Application.ActiveSheet is null) throw new Exception("No active sheet.");
-
-            Range range = Globals.ThisAddIn.Application.Cells.Find(txt, Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, Type.Missing, Type.Missing);
-            if (range is null) throw new Exception("Empty range.");
-
-            range = range.Offset[0, 1];
+            Range range = FindCell(txt).Offset[0, 1];
             try
             {
                 return (double)range.Value2;
@@ -228,12 +223,7 @@ namespace HeatLoadExcel.Service
         {
             string txt = $"{componentName}.{coefficientName}";
 
-            if (Globals.ThisAddIn.Application.ActiveSheet is null) throw new Exception("No active sheet.");
-
-            Range range = Globals.ThisAddIn.Application.Cells.Find(txt, Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, Type.Missing, Type.Missing);
-            if (range is null) throw new Exception("Empty range.");
-
-            range = range.Offset[0, 1];
+            Range range = FindCell(txt).Offset[0, 1];
             try
             {
                 return (string)range.Value2;
