@@ -4,8 +4,6 @@
  */
 using System;
 using System.IO;
-using System.Threading;
-using System.Windows.Threading;
 using HeatLoadExcel;
 
 namespace HeatLoadExcelExample
@@ -17,7 +15,6 @@ namespace HeatLoadExcelExample
         {
             string workbookFolder = args.Length > 0 ? args[0] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Workbook");
             var application = new System.Windows.Application();
-            SynchronizationContext.SetSynchronizationContext(new DispatcherSynchronizationContext());
 
             var addIn = new ThisAddIn(new Microsoft.Office.Interop.Excel.Application(workbookFolder, "Settings"));
             addIn.ThisAddIn_Startup(addIn, EventArgs.Empty);

@@ -1,6 +1,8 @@
 using System;
+using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Threading;
 using HeatLoadExcel.Common;
 using HeatLoadExcel.View;
 using Excel = Microsoft.Office.Interop.Excel;
@@ -25,6 +27,7 @@ namespace HeatLoadExcel
         /// </summary>
         public void ThisAddIn_Startup(object sender, EventArgs e)
         {
+            SynchronizationContext.SetSynchronizationContext(new DispatcherSynchronizationContext());
             var tabs = new TabControl();
             tabs.Items.Add(new TabItem { Header = "Power", Content = new PowerView { DataContext = MyResources.PowerViewModel } });
             tabs.Items.Add(new TabItem { Header = "Prediction", Content = new PredictionView { DataContext = MyResources.PredictionViewModel } });

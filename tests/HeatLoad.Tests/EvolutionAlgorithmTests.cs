@@ -16,8 +16,8 @@ namespace HeatLoad.Tests
             var mins = Enumerable.Repeat(-5.0, 4).ToArray();
             var maxs = Enumerable.Repeat(5.0, 4).ToArray();
             var start = Helpers.PopulateUniformly(mins, maxs, 30, 4);
-            IEvolutionAlgorithm ea = id == EvolutionAlgorithmSPSO.ID ? new EvolutionAlgorithmSPSO(start, 6000)
-                : id == EvolutionAlgorithmDE.ID ? new EvolutionAlgorithmDE(start, 6000) : (IEvolutionAlgorithm)new EvolutionAlgorithmSOMA(start, 6000);
+            IEvolutionAlgorithm ea = id == EvolutionAlgorithmSPSO.ID ? new EvolutionAlgorithmSPSO(start)
+                : id == EvolutionAlgorithmDE.ID ? new EvolutionAlgorithmDE(start) : (IEvolutionAlgorithm)new EvolutionAlgorithmSOMA(start);
             double firstBest = double.NaN;
 
             while (!ea.IsLastIteration)
@@ -28,7 +28,7 @@ namespace HeatLoad.Tests
                     firstBest = ea.BestFitness;
             }
 
-            Assert.Equal(6000, ea.NumberOfEvaluations);
+            Assert.Equal(30000, ea.NumberOfEvaluations);
             Assert.True(ea.BestFitness < firstBest / 100 && ea.BestFitness < 0.01, ea.BestFitness.ToString());
             Assert.Equal(ea.BestFitness, ea.BestPosition.Sum(v => (v - 1) * (v - 1)), 9);
         }

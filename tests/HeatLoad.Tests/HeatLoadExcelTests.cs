@@ -66,7 +66,6 @@ namespace HeatLoad.Tests
                 if (double.IsNaN(firstFitness)) firstFitness = power.BestFitness;
                 if (power.Progress >= 100) finished.Set();
             };
-            power.MaxEvaluations = 1500;
 
             power.CommandLoad.Execute(null);
             Assert.Equal(power.PowerSeries.Length, power.PowerApproximationSeries.Length);
