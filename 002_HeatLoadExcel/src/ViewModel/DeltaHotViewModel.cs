@@ -183,63 +183,68 @@ namespace HeatLoadExcel.ViewModel
 
             IsRunning = true;
 
-            measurements = measurementService.GetMeasurements(MeasurementFrom, MeasurementTo);
-            calculations = Helpers.CalculationsFromMeasurements(measurements, ApproximationFrom, ApproximationTo, R);
-            double[] deltaHots = calculations.Select(result => result.HotIn - result.HotOut).ToArray();
-            double[] hotIn = calculations.Select(result => result.HotIn).ToArray();
-            double[] hotIn2 = calculations.Select(result => result.HotIn * result.HotIn).ToArray();
-            double[] power = calculations.Select(result => result.Power).ToArray();
-            double[] power2 = calculations.Select(result => result.Power * result.Power).ToArray();
-            Matrix<double> X = Matrix<double>.Build.DenseOfColumnVectors(new DenseVector[] { DenseVector.Create(hotIn.Length, 1.0), new DenseVector(hotIn), new DenseVector(hotIn2), new DenseVector(power), new DenseVector(power2) });
-            Vector<double> Y = new DenseVector(deltaHots);
-            Vector<double> coefficients = X.QR(MathNet.Numerics.LinearAlgebra.Factorization.QRMethod.Full).Solve(Y);
-            a = coefficients[0];
-            b = coefficients[1];
-            c = coefficients[2];
-            d = coefficients[3];
-            e = coefficients[4];
-
-            approximations = Helpers.DeltaHotApproximations(calculations, a, b, c, d, e);
-
-            List<SurfaceItemBase> surfacesItems = new List<SurfaceItemBase>();
-
-            Func<Calculation, double> xFce = result => result.HotIn;
-            Func<Calculation, double> yFce = result => result.Power;
-            Func<Calculation, double> zFce = result => result.HotIn - result.HotOut;
-            double xMin = calculations.Select(o => xFce(o)).Min();
-            double xMax = calculations.Select(o => xFce(o)).Max();
-            double xAve = calculations.Select(o => xFce(o)).Average();
-            double yMin = calculations.Select(o => yFce(o)).Min();
-            double yMax = calculations.Select(o => yFce(o)).Max();
-            double yAve = calculations.Select(o => yFce(o)).Average();
-            double zMin = (float)calculations.Select(o => zFce(o)).Min();
-            double zMax = (float)calculations.Select(o => zFce(o)).Max();
-            double zAve = (float)calculations.Select(o => zFce(o)).Average();
-
-            Point3D scale = new Point3D(1, 0.001, 1);
-            Point3D center = new Point3D(xAve, yAve, 0);
-
-            surfacesItems.Add(new SurfaceItemCubes(calculations.Select(o => new Point3D(xFce(o), yFce(o), zFce(o))).ToArray(), "measurement", true, System.Windows.Media.Colors.Black, 0.5f, scale, center));
-            surfacesItems.Add(new SurfaceItemMesh(xMin, xMax + 1, yMin, yMax, (xMax - xMin) / 100, (yMax - yMin) / 100, (hotIn1, Power1) => HeatLoadLibrary.Static.HeatMath.DeltaHotApproximation(hotIn1, Power1, a, b, c, d, e), "fit", true, System.Windows.Media.Colors.Blue, 0.5f, scale, center));
-
-            if (SurfacesViewModel != null)
+            try
             {
-                SurfacesViewModel.UpdateSurfaces(surfacesItems);
+                measurements = measurementService.GetMeasurements(MeasurementFrom, MeasurementTo);
+                calculations = Helpers.CalculationsFromMeasurements(measurements, ApproximationFrom, ApproximationTo, R);
+                double[] deltaHots = calculations.Select(result => result.HotIn - result.HotOut).ToArray();
+                double[] hotIn = calculations.Select(result => result.HotIn).ToArray();
+                double[] hotIn2 = calculations.Select(result => result.HotIn * result.HotIn).ToArray();
+                double[] power = calculations.Select(result => result.Power).ToArray();
+                double[] power2 = calculations.Select(result => result.Power * result.Power).ToArray();
+                Matrix<double> X = Matrix<double>.Build.DenseOfColumnVectors(new DenseVector[] { DenseVector.Create(hotIn.Length, 1.0), new DenseVector(hotIn), new DenseVector(hotIn2), new DenseVector(power), new DenseVector(power2) });
+                Vector<double> Y = new DenseVector(deltaHots);
+                Vector<double> coefficients = X.QR(MathNet.Numerics.LinearAlgebra.Factorization.QRMethod.Full).Solve(Y);
+                a = coefficients[0];
+                b = coefficients[1];
+                c = coefficients[2];
+                d = coefficients[3];
+                e = coefficients[4];
+
+                approximations = Helpers.DeltaHotApproximations(calculations, a, b, c, d, e);
+
+                List<SurfaceItemBase> surfacesItems = new List<SurfaceItemBase>();
+
+                Func<Calculation, double> xFce = result => result.HotIn;
+                Func<Calculation, double> yFce = result => result.Power;
+                Func<Calculation, double> zFce = result => result.HotIn - result.HotOut;
+                double xMin = calculations.Select(o => xFce(o)).Min();
+                double xMax = calculations.Select(o => xFce(o)).Max();
+                double xAve = calculations.Select(o => xFce(o)).Average();
+                double yMin = calculations.Select(o => yFce(o)).Min();
+                double yMax = calculations.Select(o => yFce(o)).Max();
+                double yAve = calculations.Select(o => yFce(o)).Average();
+                double zMin = (float)calculations.Select(o => zFce(o)).Min();
+                double zMax = (float)calculations.Select(o => zFce(o)).Max();
+                double zAve = (float)calculations.Select(o => zFce(o)).Average();
+
+                Point3D scale = new Point3D(1, 0.001, 1);
+                Point3D center = new Point3D(xAve, yAve, 0);
+
+                surfacesItems.Add(new SurfaceItemCubes(calculations.Select(o => new Point3D(xFce(o), yFce(o), zFce(o))).ToArray(), "measurement", true, System.Windows.Media.Colors.Black, 0.5f, scale, center));
+                surfacesItems.Add(new SurfaceItemMesh(xMin, xMax + 1, yMin, yMax, (xMax - xMin) / 100, (yMax - yMin) / 100, (hotIn1, Power1) => HeatLoadLibrary.Static.HeatMath.DeltaHotApproximation(hotIn1, Power1, a, b, c, d, e), "fit", true, System.Windows.Media.Colors.Blue, 0.5f, scale, center));
+
+                if (SurfacesViewModel != null)
+                {
+                    SurfacesViewModel.UpdateSurfaces(surfacesItems);
+                }
+
+                NotifyPropertyChanged("HotInSeries");
+                NotifyPropertyChanged("HotInApproximationSeries");
+
+                NotifyPropertyChanged("HotOutSeries");
+                NotifyPropertyChanged("HotOutApproximationSeries");
+
+                NotifyPropertyChanged("DeltaHotSeries");
+                NotifyPropertyChanged("DeltaHotApproximationSeries");
+
+                NotifyPropertyChanged("HotFlowSeries");
+                NotifyPropertyChanged("HotFlowApproximationSeries");
             }
-
-            NotifyPropertyChanged("HotInSeries");
-            NotifyPropertyChanged("HotInApproximationSeries");
-
-            NotifyPropertyChanged("HotOutSeries");
-            NotifyPropertyChanged("HotOutApproximationSeries");
-
-            NotifyPropertyChanged("DeltaHotSeries");
-            NotifyPropertyChanged("DeltaHotApproximationSeries");
-
-            NotifyPropertyChanged("HotFlowSeries");
-            NotifyPropertyChanged("HotFlowApproximationSeries");
-
-            IsRunning = false;
+            finally
+            {
+                IsRunning = false;
+            }
         }
 
         private void Load()

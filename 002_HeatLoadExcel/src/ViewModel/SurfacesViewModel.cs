@@ -155,7 +155,7 @@ namespace HeatLoadExcel.ViewModel
 							if (points != null)
 							{
 								// An unrecognised SurfaceType, or null points, leaves result null,
-								// and that null is both cached and added to the collection.
+								// and that null is cached but not added to the collection.
 								switch (item.SurfaceType)
 								{
 									case "SurfaceItemMesh":
@@ -175,7 +175,8 @@ namespace HeatLoadExcel.ViewModel
 							result = GeometryModel3DBuffers[i];
 						}
 
-						m.Add(result);
+						if (result != null)
+							m.Add(result);
 					}
 					// The index advances for hidden items too, which keeps cache slots aligned
 					// with list positions.
