@@ -26,6 +26,7 @@ namespace HeatLoadExcel.Service
         {
             var progressNotificationFrequency = 10;
 
+            StopAsync();
             cts = new CancellationTokenSource();
             var token = cts.Token;
 

@@ -29,6 +29,7 @@ namespace HeatLoadExcel.ViewModel
             {
                 this._predictionFrom = value;
                 this.NotifyPropertyChanged("MeasurementFrom");
+                this.NotifyPropertyChanged("MeasurementTo");
                 this.Update();
             }
         }
