@@ -43,6 +43,7 @@ namespace HeatLoadLibrary.Optimization
         protected double[][] x1 = null;
         private double[][] trial = null;
         private double[] cost = null;
+        private Random r = new Random();
         public EvolutionAlgorithmDE(double[][] x1, int maxEvaluations = 30000, double CR = 0.8, double f = 0.3)
         {
             if (x1 == null || x1.Length == 0) throw new Exception("min.Count() != max.Count()");
@@ -90,7 +91,6 @@ namespace HeatLoadLibrary.Optimization
                 }
             }
 
-            var r = new Random();
             for (int i = 0; i < PopSize; i++)
             {
                 int a = 0,

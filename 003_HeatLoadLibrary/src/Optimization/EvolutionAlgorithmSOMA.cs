@@ -46,6 +46,7 @@ namespace HeatLoadLibrary.Optimization
         protected double[][] X = null;
         protected double[][] P = null;
         protected double[] BestCostValues = null;
+        Random r = new Random();
         public EvolutionAlgorithmSOMA(double[][] X,
             int maxevaluations = 30000,
             double pathLength = 3.0, double step = 0.75,
@@ -80,8 +81,6 @@ namespace HeatLoadLibrary.Optimization
         {
             NumberOfEvaluations += fitnesses.Count();
 
-
-            Random r = new Random();
 
             for (int i = 0; i < PopSize; i++)
             {

@@ -51,6 +51,7 @@ namespace HeatLoadLibrary.Optimization
         protected double[][] X = null; //position of particle
         public double[][] P = null; //position of highest fitness[investigated] measured so far (vector)
         protected double[][] V = null; //velocity of particle
+        protected Random r = new Random();
         public double[] f = null; //current fitness: objective function value of particle i
         public EvolutionAlgorithmSPSO(double[][] X, int maxEvaluations = 30000)
         {
@@ -91,8 +92,6 @@ namespace HeatLoadLibrary.Optimization
         {
             NumberOfEvaluations += nf.Count();
 
-            Random r = new Random();
-
             for (int i = 0; i < PopSize; i++)
             {
                 //update P
@@ -121,7 +120,7 @@ namespace HeatLoadLibrary.Optimization
                 int liter = i;
                 if (f[left] < f[i])
                     liter = left;
-                else if (f[right] < f[liter])
+                if (f[right] < f[liter])
                     liter = right;
 
                 for (int j = 0; j < D; j++)
