@@ -34,7 +34,7 @@ namespace HeatLoadLibrary.Function {
                     return double.MaxValue;
             }
 
-            IFunction2 functionPowerApproximationCopy = functionPowerApproximation.DeepCopy() as IFunction2;
+            IFunction2 functionPowerApproximationCopy = functionPowerApproximation.DeepCopy();
             functionPowerApproximationCopy.CoefficientsFromArray(values);
 
             double mse = 0;

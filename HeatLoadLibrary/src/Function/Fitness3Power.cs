@@ -32,7 +32,7 @@ namespace HeatLoadLibrary.Function {
                 if (value < mins[i] || value > maxs[i])
                     return double.MaxValue;
             }
-            IFunction3 copyOfFunction = function.DeepCopy() as IFunction3;
+            IFunction3 copyOfFunction = function.DeepCopy();
             copyOfFunction.CoefficientsFromArray(values);
             double mse = 0;
             foreach (var pi in powerItems)

@@ -82,19 +82,17 @@ namespace HeatLoadLibrary.Function
 
         public void CoefficientsFromArray(double[] values)
         {
-            Kk = values[0];
-            B = values[1];
-            Qk = values[2];
-            A = values[3];
-            H = values[4];
-            v = values[5];
+            Kk = values[Id.Kk];
+            B = values[Id.B];
+            Qk = values[Id.Qk];
+            A = values[Id.A];
+            H = values[Id.H];
+            v = values[Id.v];
         }
 
         public double Evaluate(double tex)
         {
-            double heatLoadPrediction = 0.0;
-            heatLoadPrediction = A + (-A + Kk) / (Math.Pow(1.0 + Qk / Math.Exp(B * (H - tex)), v));
-            return heatLoadPrediction;
+            return A + (-A + Kk) / (Math.Pow(1.0 + Qk / Math.Exp(B * (H - tex)), v));
         }
 
 

@@ -54,10 +54,8 @@ namespace HeatLoadLibrary.Function {
 
         public double Evaluate(double h)
         {
-            double result = 0;
-            int index = Convert.ToInt32(h) % NumberOfVariableCoefficients;            
-            result = hArray[index];
-            return result;
+            int index = Convert.ToInt32(h) % NumberOfVariableCoefficients;
+            return hArray[index];
         }
     }
 }

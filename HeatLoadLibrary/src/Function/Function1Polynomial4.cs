@@ -61,18 +61,16 @@ namespace HeatLoadLibrary.Function
 
         public void CoefficientsFromArray(double[] values)
         {
-            a0 = values[0];
-            a1 = values[1];
-            a2 = values[2];
-            a3 = values[3];
-            a4 = values[4];
+            a0 = values[Id.a0];
+            a1 = values[Id.a1];
+            a2 = values[Id.a2];
+            a3 = values[Id.a3];
+            a4 = values[Id.a4];
         }
 
         public double Evaluate(double tex)
         {
-            double heatLoadPrediction = 0.0;
-            heatLoadPrediction = a0 + a1 * tex + a2 * Math.Pow(tex, 2) + a3 * Math.Pow(tex, 3) + a4 * Math.Pow(tex, 4);
-            return heatLoadPrediction;
+            return a0 + a1 * tex + a2 * Math.Pow(tex, 2) + a3 * Math.Pow(tex, 3) + a4 * Math.Pow(tex, 4);
 
         }
 

@@ -64,16 +64,13 @@ namespace HeatLoadLibrary.Function
         {
             get
             {
-                int count = egh1.ArrayLength + egh2.ArrayLength;
-                return count;
+                return egh1.ArrayLength + egh2.ArrayLength;
             }
         }
 
         public double Evaluate(double h)
         {
-            double heatLoadPrediction = 0.0;
-            heatLoadPrediction = egh1.Evaluate(h) + egh2.Evaluate(h);
-            return heatLoadPrediction;
+            return egh1.Evaluate(h) + egh2.Evaluate(h);
         }
     }
 }

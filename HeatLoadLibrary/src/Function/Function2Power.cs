@@ -67,16 +67,13 @@ namespace HeatLoadLibrary.Function
         {
             get
             {
-                int count = TimeDependent.ArrayLength + TemperatureDependent.ArrayLength;
-                return count;
+                return TimeDependent.ArrayLength + TemperatureDependent.ArrayLength;
             }
         }
 
         public double Evaluate(double h, double tex)
         {
-            double heatLoadPrediction = 0.0;
-            heatLoadPrediction = TimeDependent.Evaluate(h) + TemperatureDependent.Evaluate(tex);
-            return heatLoadPrediction;
+            return TimeDependent.Evaluate(h) + TemperatureDependent.Evaluate(tex);
         }
     }
 }

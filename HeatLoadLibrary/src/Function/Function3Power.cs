@@ -63,8 +63,7 @@ namespace HeatLoadLibrary.Function {
         public int ArrayLength
         {
             get {
-                int lentgh = TemperatureDependent.ArrayLength + TimeDependentFree.ArrayLength + TimeDependentWorking.ArrayLength;
-                return lentgh;
+                return TemperatureDependent.ArrayLength + TimeDependentFree.ArrayLength + TimeDependentWorking.ArrayLength;
             }
         }
 
@@ -82,8 +81,7 @@ namespace HeatLoadLibrary.Function {
                     time = TimeDependentWorking.Evaluate(h);
                     break;
             }
-            double result = temperature + time;
-            return result;
+            return temperature + time;
         }
     }
 }

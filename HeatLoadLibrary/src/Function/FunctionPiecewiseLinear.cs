@@ -16,7 +16,7 @@ namespace HeatLoadLibrary.Function
             }
         }
 
-        public const int NumberOfVariableCoefficients = 6; //change also size of array
+        public const int NumberOfVariableCoefficients = 6;
         public const int NumberOfConstantCoefficients = 6;
         public static readonly IList<string> NamesStatic =
             new ReadOnlyCollection<string>(new[] { "b0", "b1", "b2", "b3", "b4", "b5" });
@@ -40,8 +40,8 @@ namespace HeatLoadLibrary.Function
         }
 
 
-        private double[] a = new double[6];
-        private double[] b = new double[6];
+        private double[] a = new double[NumberOfConstantCoefficients];
+        private double[] b = new double[NumberOfVariableCoefficients];
 
         public IFunction1 DeepCopy()
         {
@@ -81,7 +81,7 @@ namespace HeatLoadLibrary.Function
 
         public double Evaluate(double x)
         {
-            double egh = 0.0;
+            double result = 0.0;
 
             for (int i = 0; i < 5; i++)
             {
@@ -91,15 +91,15 @@ namespace HeatLoadLibrary.Function
                     double denominator = a[i + 1] - a[i];
                     if (denominator != 0.0)
                     {
-                        egh = nominator / denominator;
+                        result = nominator / denominator;
                     }
 
-                    return egh;
+                    return result;
                 }
 
 
             }
-            return egh;
+            return result;
         }
 
     }

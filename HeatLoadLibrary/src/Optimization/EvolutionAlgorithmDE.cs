@@ -14,16 +14,14 @@ namespace HeatLoadLibrary.Optimization
         {
             get
             {
-                double min = cost.Min();
-                return min;
+                return cost.Min();
             }
         }
         public int BestIndex
         {
             get
             {
-                int index = Array.IndexOf(cost, cost.Min());
-                return index;
+                return Array.IndexOf(cost, cost.Min());
             }
         }
 
@@ -31,8 +29,7 @@ namespace HeatLoadLibrary.Optimization
         {
             get
             {
-                double[] position = x1[BestIndex];
-                return position;
+                return x1[BestIndex];
             }
         }
 

@@ -14,16 +14,14 @@ namespace HeatLoadLibrary.Optimization
         {
             get
             {
-                double min = BestCostValues.Min();
-                return min;
+                return BestCostValues.Min();
             }
         }
         public int BestIndex
         {
             get
             {
-                int index = Array.IndexOf(BestCostValues, BestCostValues.Min());
-                return index;
+                return Array.IndexOf(BestCostValues, BestCostValues.Min());
             }
         }
 
@@ -31,8 +29,7 @@ namespace HeatLoadLibrary.Optimization
         {
             get
             {
-                double[] position = P[BestIndex];
-                return position;
+                return P[BestIndex];
             }
         }
 

@@ -21,16 +21,14 @@ namespace HeatLoadLibrary.Optimization
         {
             get
             {
-                double min = f.Min();
-                return min;
+                return f.Min();
             }
         }
         public int BestIndex
         {
             get
             {
-                int index = Array.IndexOf(f, f.Min());
-                return index;
+                return Array.IndexOf(f, f.Min());
             }
         }
 
@@ -38,8 +36,7 @@ namespace HeatLoadLibrary.Optimization
         {
             get
             {
-                double[] position = P[BestIndex];
-                return position;
+                return P[BestIndex];
             }
         }
 
@@ -117,11 +114,11 @@ namespace HeatLoadLibrary.Optimization
                 }
 
                 //select first the best
-                int liter = i;
+                int localBest = i;
                 if (f[left] < f[i])
-                    liter = left;
-                if (f[right] < f[liter])
-                    liter = right;
+                    localBest = left;
+                if (f[right] < f[localBest])
+                    localBest = right;
 
                 for (int j = 0; j < D; j++)
                 {
@@ -129,7 +126,7 @@ namespace HeatLoadLibrary.Optimization
                     double r2 = r.NextDouble();
 
                     double vi1 = c1 * r1 * (P[i][j] - X[i][j]);
-                    double vi2 = c2 * r2 * (P[liter][j] - X[i][j]);
+                    double vi2 = c2 * r2 * (P[localBest][j] - X[i][j]);
                     V[i][j] = chi * (V[i][j] + vi1 + vi2); //constriction coefficients to avoid explosion and have better convergence
                     X[i][j] = X[i][j] + V[i][j];
                 }

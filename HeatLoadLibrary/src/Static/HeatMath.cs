@@ -81,44 +81,38 @@ namespace HeatLoadLibrary.Static
 
 		public static double Power(double mhot, double hin, double hout)
 		{
-			double power = cp * mhot * (hin - hout);
-			return power;
+			return cp * mhot * (hin - hout);
 		}
 
 
 		public static double DeltaHot(double P, double mhot)
 		{
-			double deltaX = P / (cp * mhot);
-			return deltaX;
+			return P / (cp * mhot);
 		}
 
 		public static double DeltaHotApproximation(double hin, double Q,
 			double a, double b, double c, double d, double e)
 		{
-			double delta0 = a + b * hin + c * hin * hin + d * Q + e * Q * Q;
-			return delta0;
+			return a + b * hin + c * hin * hin + d * Q + e * Q * Q;
 		}
 
 		public static double HotFlowApproximation(double hin, double Q,
 			double a, double b, double c, double d, double e)
 		{
 			double delta0 = DeltaHotApproximation(hin, Q, a, b, c, d, e);
-			double mhot = Q / (cp * delta0);
-			return mhot;
+			return Q / (cp * delta0);
 		}
 
 		public static double HotOutApproximation(double hin, double Q,
 			double a, double b, double c, double d, double e)
 		{
 			double delta0 = DeltaHotApproximation(hin, Q, a, b, c, d, e);
-			double hout = hin - delta0;
-			return hout;
+			return hin - delta0;
 		}
 
 		public static double ConvertKgPerSec2TonPerHour(double KgPerSec)
 		{
-			double TonPerHour = KgPerSec * (60.0 * 60.0) / 1000.0;
-			return TonPerHour;
+			return KgPerSec * (60.0 * 60.0) / 1000.0;
 		}
 	}
 }

@@ -17,20 +17,17 @@ namespace HeatLoadLibrary.Static
 
         public static double[] GetValues(this IList<BindableCoefficients> Coefficients)
         {
-            double[] result = Coefficients.SelectMany(a => a.Coefficients).Select(c => c.Value).ToArray();
-            return result;
+            return Coefficients.SelectMany(a => a.Coefficients).Select(c => c.Value).ToArray();
         }
 
         public static double[] GetMins(this IList<BindableCoefficients> Coefficients)
         {
-            double[] result = Coefficients.SelectMany(a => a.Coefficients).Select(c => c.Min).ToArray();
-            return result;
+            return Coefficients.SelectMany(a => a.Coefficients).Select(c => c.Min).ToArray();
         }
 
         public static double[] GetMaxs(this IList<BindableCoefficients> Coefficients)
         {
-            double[] result = Coefficients.SelectMany(a => a.Coefficients).Select(c => c.Max).ToArray();
-            return result;
+            return Coefficients.SelectMany(a => a.Coefficients).Select(c => c.Max).ToArray();
         }
 
         public static double[][] PopulateUniformly(double[] min, double[] max, int n, int d)
@@ -72,8 +69,7 @@ namespace HeatLoadLibrary.Static
             {
                 accumulator += measurements[i].SuppliedTemperature;
             }
-            double result = accumulator / (to - from);
-            return result;
+            return accumulator / (to - from);
         }
 
         public static double ReturnedTemperatureAverage(
@@ -99,15 +95,14 @@ namespace HeatLoadLibrary.Static
             {
                 accumulator += measurements[i].ReturnedTemperature;
             }
-            double result = accumulator / (to - from);
-            return result;
+            return accumulator / (to - from);
         }
 
         public static List<PowerItem> PowerItemsFromMeasurements(
             IList<Measurement> measurements,
             double R)
         {
-            List<PowerItem> result = measurements.Select(
+            return measurements.Select(
                 (measurement, index) =>
                 {
                     int backDelay = HeatMath.BackwardDelay(R, index, measurements);
@@ -116,7 +111,7 @@ namespace HeatLoadLibrary.Static
                     double retTempAvg = ReturnedTemperatureAverage(forwardDelay, 0, measurements);
                     double power = HeatMath.Power(measurement.HotFlow,
                         supplTempAvg, retTempAvg);
-                    PowerItem item = new PowerItem()
+                    return new PowerItem()
                     {
                         DateTime = measurement.DateTime,
                         HourOfDay = measurement.DateTime.Hour,
@@ -124,9 +119,7 @@ namespace HeatLoadLibrary.Static
                         OutdoorTemperature = measurement.OutdoorTemperature,
                         Power = power
                     };
-                    return item;
                 }).ToList();
-            return result;
         }
 
         public static List<Calculation> CalculationsFromMeasurements(
@@ -135,7 +128,7 @@ namespace HeatLoadLibrary.Static
             DateTime to,
             double R)
         {
-            List<Calculation> result = measurements.Select(
+            return measurements.Select(
                 (measurement, index) =>
                 {
                     int backDelay = HeatMath.BackwardDelay(R, index, measurements);
@@ -144,7 +137,7 @@ namespace HeatLoadLibrary.Static
                     double retTempAvg = ReturnedTemperatureAverage(forwardDelay, 0, measurements);
                     double power = HeatMath.Power(measurement.HotFlow, 
                         supplTempAvg, retTempAvg);
-                    Calculation calc = new Calculation()
+                    return new Calculation()
                     {
                         DateTime = measurement.DateTime,
                         DayCategory = measurement.DayCategory,
@@ -158,9 +151,7 @@ namespace HeatLoadLibrary.Static
                         HotFlow = measurement.HotFlow,
                         Power = power
                     };
-                    return calc;
                 }).Where(o => o.DateTime >= from && o.DateTime <= to).ToList();
-            return result;
         }
 
         public static List<DeltaHot> DeltaHotApproximations(
@@ -171,7 +162,7 @@ namespace HeatLoadLibrary.Static
             double d,
             double e)
         {
-            List<DeltaHot> result = calculations.Select(calculation =>
+            return calculations.Select(calculation =>
             {
                 var deltaHot = HeatMath.DeltaHotApproximation(
                     calculation.HotIn,
@@ -183,39 +174,35 @@ namespace HeatLoadLibrary.Static
                     e);
 
                 var hotOut = calculation.HotIn - deltaHot;
-                var hotFlow = calculation.Power / (4.179999828338623 * deltaHot);
+                var hotFlow = calculation.Power / (HeatMath.cp * deltaHot);
 
-                DeltaHot item = new DeltaHot()
+                return new DeltaHot()
                 {
                     DateTime = calculation.DateTime,
                     DeltaHotApproximation = deltaHot,
                     HotOutApproximation = hotOut,
                     HotFlowApproximation = hotFlow,
                 };
-                return item;
             }).ToList();
-            return result;
         }
 
         public static List<Power> PowerApproximations(
             List<Calculation> calculations,
             IFunction3 powerFunction)
         {
-            List<Power> result = calculations.Select(calculation =>
+            return calculations.Select(calculation =>
             {
                 var powerApprox = powerFunction.Evaluate(
                     calculation.HourOfDay,
                     calculation.OutdoorTemperature,
                     calculation.DayCategory);
 
-                Power item = new Power()
+                return new Power()
                 {
                     DateTime = calculation.DateTime,
                     PowerApproximation = powerApprox,
                 };
-                return item;
             }).ToList();
-            return result;
         }
     }
 }
