@@ -34,14 +34,14 @@ namespace HeatLoadEATest
                 }
             }
 
-            double airPreheaterT = 22.12;
+            double h0 = 22.12;
 
             double[] positionMins = Helpers.GetMins(powerCoefficients);
             double[] positionMaxs = Helpers.GetMaxs(powerCoefficients);
 
             var coefficients = powerCoefficients.ToDictionary(o => o.Name);
             IFunction2 powerFunction = new Function2Power(new Function1Glc(coefficients["glc"]),
-                new Function1TimeEgh("test", new Function1Egh(airPreheaterT, coefficients["egh1"]), new Function1Egh(airPreheaterT, coefficients["egh2"]))); //x1 = Glc, x2 = Time
+                new Function1TimeEgh("test", new Function1Egh(h0, coefficients["egh1"]), new Function1Egh(h0, coefficients["egh2"]))); //x1 = Glc, x2 = Time
 
             var fitnessFunction = new Fitness2Power(
                 positionMins, positionMaxs, powerItems, powerFunction);
@@ -56,7 +56,7 @@ namespace HeatLoadEATest
             while (!ea.IsLastIteration)
             {
                 double[][] positions = ea.GetPositionsToEvaluate();
-                double[] values = positions.Select(values1 => fitnessFunction.Evaluate(values1)).ToArray();
+                double[] values = positions.Select(position => fitnessFunction.Evaluate(position)).ToArray();
                 ea.UpdatePositions(values);
                 Console.WriteLine("" + ea.BestFitness + " iterace = " + ea.NumberOfEvaluations);
             }
