@@ -15,8 +15,7 @@ namespace HeatLoadExcel.Common
             double steps = System.Convert.ToDouble(parameter);
             double oldValue = System.Convert.ToDouble(values[0]);
             double newValue = System.Convert.ToDouble(values[1]);
-            double delta = (newValue - oldValue) / steps;
-            return delta;
+            return (newValue - oldValue) / steps;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)

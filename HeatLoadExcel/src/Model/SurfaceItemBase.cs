@@ -42,7 +42,6 @@ namespace HeatLoadExcel.Model
             Color = color;
             Opacity = opacity;
             Scale = scale;
-            Center = center;
         }
 
         public abstract Point3D[][] GetPoints();

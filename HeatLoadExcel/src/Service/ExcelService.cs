@@ -53,10 +53,7 @@ namespace HeatLoadExcel.Service
                 else throw new Exception();
 
                 if (o[i, 6] is double)
-                {
-                    var a = (double)o[i, 6];
-                    z.HotFlow = HeatMath.ConvertKgPerSec2TonPerHour(a);
-                }
+                    z.HotFlow = HeatMath.ConvertKgPerSec2TonPerHour((double)o[i, 6]);
                 else throw new Exception("Conversion Error.");
 
                 result.Add(z);
@@ -126,17 +123,16 @@ namespace HeatLoadExcel.Service
             {
                 LoadAllMeasurements();
             }
-            var result = measurements.Where(o => o.DateTime >= from && o.DateTime <= to).ToList();
-            return result;
+            return measurements.Where(o => o.DateTime >= from && o.DateTime <= to).ToList();
         }
         #endregion
 
         #region ICoefficientService
         public Function3Power GetPowerFunction(string TimeFunctionID, string TemperatureFunctionID)
         {
-            IFunction1 pcl = null;
-            IFunction1 tF_hp = null;
-            IFunction1 tFL_hp = null;
+            IFunction1 temperatureDependent = null;
+            IFunction1 timeDependentWorking = null;
+            IFunction1 timeDependentFree = null;
 
             switch (TimeFunctionID)
             {
@@ -148,23 +144,23 @@ namespace HeatLoadExcel.Service
                     var egh2w = GetFunctionVariableCoefficients("time", "egh2", Function1Egh.NamesStatic, DayCategory.Working);
                     var egh1_w = new Function1Egh(h0, new BindableCoefficients("egh1 working", egh1w));
                     var egh2_w = new Function1Egh(h0, new BindableCoefficients("egh2 working", egh2w));
-                    tF_hp = new Function1TimeEgh("egh working", egh1_w, egh2_w);
+                    timeDependentWorking = new Function1TimeEgh("egh working", egh1_w, egh2_w);
 
                     var egh1f = GetFunctionVariableCoefficients("time", "egh1", Function1Egh.NamesStatic, DayCategory.Free);
                     var egh2f = GetFunctionVariableCoefficients("time", "egh2", Function1Egh.NamesStatic, DayCategory.Free);
                     var egh1_f = new Function1Egh(h0, new BindableCoefficients("egh1 free", egh1f));
                     var egh2_f = new Function1Egh(h0, new BindableCoefficients("egh2 free", egh2f));
-                    tFL_hp = new Function1TimeEgh("egh free", egh1_f, egh2_f);
+                    timeDependentFree = new Function1TimeEgh("egh free", egh1_f, egh2_f);
 
                     break;
 
                 case "HourlyParameters":
 
                     var w_coef = GetFunctionVariableCoefficients("time", "hour", Function1HourlyParameters.NamesStatic, DayCategory.Working);
-                    tF_hp = new Function1HourlyParameters("hp working", new BindableCoefficients("hp working", w_coef));
+                    timeDependentWorking = new Function1HourlyParameters("hp working", new BindableCoefficients("hp working", w_coef));
 
                     var f_coef = GetFunctionVariableCoefficients("time", "hour", Function1HourlyParameters.NamesStatic, DayCategory.Free);
-                    tFL_hp = new Function1HourlyParameters("hp free", new BindableCoefficients("hp free", f_coef));
+                    timeDependentFree = new Function1HourlyParameters("hp free", new BindableCoefficients("hp free", f_coef));
 
                     break;
             }
@@ -172,19 +168,19 @@ namespace HeatLoadExcel.Service
             switch (TemperatureFunctionID)
             {
                 case "Glc":
-                    var p4 = GetFunctionVariableCoefficients("temperature", "glc", Function1Glc.NamesStatic, DayCategory.Working);
-                    pcl = new Function1Glc(new BindableCoefficients("glc", p4));
+                    var glc = GetFunctionVariableCoefficients("temperature", "glc", Function1Glc.NamesStatic, DayCategory.Working);
+                    temperatureDependent = new Function1Glc(new BindableCoefficients("glc", glc));
                     break;
 
                 case "Polynomial4":
-                    var glc = GetFunctionVariableCoefficients("temperature", "p4", Function1Polynomial4.NamesStatic, DayCategory.Working);
-                    pcl = new Function1Polynomial4(new BindableCoefficients("p4", glc));
+                    var p4 = GetFunctionVariableCoefficients("temperature", "p4", Function1Polynomial4.NamesStatic, DayCategory.Working);
+                    temperatureDependent = new Function1Polynomial4(new BindableCoefficients("p4", p4));
                     break;
 
                 case "PiecewiseLinear":
 
                     var coef_pcl = GetFunctionVariableCoefficients("temperature", "pcl", FunctionPiecewiseLinear.NamesStatic, DayCategory.Working);
-                    pcl = new FunctionPiecewiseLinear(
+                    temperatureDependent = new FunctionPiecewiseLinear(
                         new double[]
                         {
                             GetDoubleConstantCoefficient("temperature", "a0"),
@@ -199,7 +195,7 @@ namespace HeatLoadExcel.Service
                     break;
             }
 
-            var f3p = new Function3Power(pcl, tFL_hp, tF_hp);
+            var f3p = new Function3Power(temperatureDependent, timeDependentFree, timeDependentWorking);
 
             f3p.CoefficientsFromArray(Helpers.GetValues(f3p.BindableCoefficientsList));
 
@@ -263,8 +259,7 @@ namespace HeatLoadExcel.Service
             var d = GetDoubleConstantCoefficient("approximation", "From");
             try
             {
-                var date = DateTime.FromOADate(d);
-                return date;
+                return DateTime.FromOADate(d);
             }
             catch (Exception ex) { throw ex; }
         }
@@ -278,8 +273,7 @@ namespace HeatLoadExcel.Service
             var d = GetDoubleConstantCoefficient("approximation", "to");
             try
             {
-                var date = DateTime.FromOADate(d);
-                return date;
+                return DateTime.FromOADate(d);
             }
             catch (Exception ex) { throw ex; }
         }
@@ -293,8 +287,7 @@ namespace HeatLoadExcel.Service
             var d = GetDoubleConstantCoefficient("prediction", "from");
             try
             {
-                var date = DateTime.FromOADate(d);
-                return date;
+                return DateTime.FromOADate(d);
             }
             catch (Exception ex) { throw ex; }
         }
@@ -308,8 +301,7 @@ namespace HeatLoadExcel.Service
             var d = GetDoubleConstantCoefficient("prediction", "to");
             try
             {
-                var date = DateTime.FromOADate(d);
-                return date;
+                return DateTime.FromOADate(d);
             }
             catch (Exception ex) { throw ex; }
         }
@@ -325,8 +317,7 @@ namespace HeatLoadExcel.Service
             {
                 LoadAllMeasurements();
             }
-            var result = measurements.Where(o => o.DateTime == dateTime).First().SuppliedTemperature;
-            return result;
+            return measurements.Where(o => o.DateTime == dateTime).First().SuppliedTemperature;
         }
 
         public double GetOutDoorTemperature(DateTime dateTime)
@@ -335,10 +326,7 @@ namespace HeatLoadExcel.Service
             {
                 LoadAllMeasurements();
             }
-            var sorted = measurements.OrderBy(o => (o.DateTime - dateTime).Duration());
-            var query = sorted.First();
-            var result = query.OutdoorTemperature;
-            return result;
+            return measurements.OrderBy(o => (o.DateTime - dateTime).Duration()).First().OutdoorTemperature;
         }
 
         #endregion

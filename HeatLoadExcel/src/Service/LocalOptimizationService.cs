@@ -33,20 +33,20 @@ namespace HeatLoadExcel.Service
             var progress = 0.0;
 
             //Fitness function
-            var coeffs = ((IFunction)function).BindableCoefficientsList;
+            var coeffs = function.BindableCoefficientsList;
 
             var mins = Helpers.GetMins(coeffs);
             var maxs = Helpers.GetMaxs(coeffs);
 
             var R = coefficientService.GetDoubleConstantCoefficient("power", "R");
-            var measurements = measurementService.GetMeasurements(@from, to);
+            var measurements = measurementService.GetMeasurements(from, to);
             var powerItems = Helpers.PowerItemsFromMeasurements(measurements, R);
 
             var fitnessFunction = new Fitness3Power(mins, maxs, powerItems.ToArray(), function.DeepCopy());
 
             IEvolutionAlgorithm evolutionAlgorithm = null;
 
-            int coeffSize = ((IFunction)function).ArrayLength;
+            int coeffSize = function.ArrayLength;
             double[][] startingPoints = null;
             switch (optimizationID)
             {

@@ -163,11 +163,11 @@ namespace HeatLoadExcel.ViewModel
 
         #endregion Binding
 
-        public DeltaHotViewModel(IMeasurementService measurementService, ICoefficientService coefficientService, IPredictionService intervalService)
+        public DeltaHotViewModel(IMeasurementService measurementService, ICoefficientService coefficientService, IPredictionService predictionService)
         {
             this.measurementService = measurementService;
             this.coefficientService = coefficientService;
-            this.predictionService = intervalService;
+            this.predictionService = predictionService;
 
             IsRunning = false;
             IsLoading = false;
@@ -214,9 +214,9 @@ namespace HeatLoadExcel.ViewModel
                 double yMin = calculations.Select(o => yFce(o)).Min();
                 double yMax = calculations.Select(o => yFce(o)).Max();
                 double yAve = calculations.Select(o => yFce(o)).Average();
-                double zMin = (float)calculations.Select(o => zFce(o)).Min();
-                double zMax = (float)calculations.Select(o => zFce(o)).Max();
-                double zAve = (float)calculations.Select(o => zFce(o)).Average();
+                double zMin = calculations.Select(o => zFce(o)).Min();
+                double zMax = calculations.Select(o => zFce(o)).Max();
+                double zAve = calculations.Select(o => zFce(o)).Average();
 
                 Point3D scale = new Point3D(1, 0.001, 1);
                 Point3D center = new Point3D(xAve, yAve, 0);

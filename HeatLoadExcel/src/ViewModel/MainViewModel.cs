@@ -43,8 +43,7 @@ namespace HeatLoadExcel.ViewModel
 
 		private bool SaveComputation2Results()
 		{
-			bool result = false;
-			return result;
+			return false;
 		}
 
 		private void SaveComputation3Results()

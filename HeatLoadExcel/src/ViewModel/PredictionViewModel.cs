@@ -54,8 +54,7 @@ namespace HeatLoadExcel.ViewModel
         {
             get
             {
-                DateTime measurementFrom = PredictionFrom.AddHours(-Skip);
-                return measurementFrom;
+                return PredictionFrom.AddHours(-Skip);
             }
         }
 
@@ -63,8 +62,7 @@ namespace HeatLoadExcel.ViewModel
         {
             get
             {
-                DateTime measurementTo = PredictionFrom;
-                return measurementTo;
+                return PredictionFrom;
             }
         }
 
@@ -109,8 +107,7 @@ namespace HeatLoadExcel.ViewModel
             {
                 if (calculations != null)
                 {
-                    DataPoint[] powerSeries = calculations.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, (double)o.Power)).ToArray();
-                    return powerSeries;
+                    return calculations.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, o.Power)).ToArray();
                 }
                 else
                 {
@@ -125,8 +122,7 @@ namespace HeatLoadExcel.ViewModel
             {
                 if (predictions != null)
                 {
-                    DataPoint[] powerSeries = predictions.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, (double)o.Power)).ToArray();
-                    return powerSeries;
+                    return predictions.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, o.Power)).ToArray();
                 }
                 else
                 {
@@ -141,8 +137,7 @@ namespace HeatLoadExcel.ViewModel
             {
                 if (calculations != null)
                 {
-                    DataPoint[] hotInSeries = calculations.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, (double)o.HotIn)).ToArray();
-                    return hotInSeries;
+                    return calculations.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, o.HotIn)).ToArray();
                 }
                 else
                 {
@@ -157,8 +152,7 @@ namespace HeatLoadExcel.ViewModel
             {
                 if (calculations != null)
                 {
-                    DataPoint[] series = calculations.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, (double)o.HotOut)).ToArray();
-                    return series;
+                    return calculations.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, o.HotOut)).ToArray();
                 }
                 else
                 {
@@ -173,8 +167,7 @@ namespace HeatLoadExcel.ViewModel
             {
                 if (predictions != null)
                 {
-                    DataPoint[] series = predictions.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, (double)o.HotOut)).ToArray();
-                    return series;
+                    return predictions.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, o.HotOut)).ToArray();
                 }
                 else
                 {
@@ -189,8 +182,7 @@ namespace HeatLoadExcel.ViewModel
             {
                 if (measurementsForCalculations != null)
                 {
-                    DataPoint[] series = measurementsForCalculations.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, (double)o.SuppliedTemperature)).ToArray();
-                    return series;
+                    return measurementsForCalculations.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, o.SuppliedTemperature)).ToArray();
                 }
                 else
                 {
@@ -205,8 +197,7 @@ namespace HeatLoadExcel.ViewModel
             {
                 if (measurementsForCalculations != null)
                 {
-                    DataPoint[] series = measurementsForCalculations.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, (double)o.ReturnedTemperature)).ToArray();
-                    return series;
+                    return measurementsForCalculations.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, o.ReturnedTemperature)).ToArray();
                 }
                 else
                 {
@@ -221,8 +212,7 @@ namespace HeatLoadExcel.ViewModel
             {
                 if (predictions != null)
                 {
-                    DataPoint[] series = predictions.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, (double)o.ReturnedTemperature)).ToArray();
-                    return series;
+                    return predictions.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, o.ReturnedTemperature)).ToArray();
                 }
                 else
                 {
@@ -237,8 +227,7 @@ namespace HeatLoadExcel.ViewModel
             {
                 if(calculations != null)
                 {
-                    DataPoint[] series = calculations.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, (double)o.HotFlow)).ToArray();
-                    return series;
+                    return calculations.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, o.HotFlow)).ToArray();
                 }
                 else
                 {
@@ -253,8 +242,7 @@ namespace HeatLoadExcel.ViewModel
             {
                 if (predictions != null)
                 {
-                    DataPoint[] series = predictions.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, (double)o.HotFlow)).ToArray();
-                    return series;
+                    return predictions.Select((o, index) => DateTimeAxis.CreateDataPoint(o.DateTime, o.HotFlow)).ToArray();
                 }
                 else
                 {
@@ -356,8 +344,8 @@ namespace HeatLoadExcel.ViewModel
                 var power = this.powerFunction.Evaluate(hourOfDay, outdoorTemperature, dayCategory);
 
                 int currentPrediction = predictions.Count() - 1;
-                int priorMeasurement2 = HeatMath.BackwardDelay(R, currentPrediction, predictions);
-                int delay = currentPrediction - priorMeasurement2;
+                int priorPrediction = HeatMath.BackwardDelay(R, currentPrediction, predictions);
+                int delay = currentPrediction - priorPrediction;
                 var suppliedTemperature = this.predictionService.GetSuppliedTemperature(nextDateTime.AddHours(-delay));
                 var deltaHot = HeatMath.DeltaHotApproximation(suppliedTemperature, power, a, b, c, d, e);
                 var hotFlow = HeatMath.HotFlowApproximation(suppliedTemperature, power, a, b, c, d, e);
@@ -383,8 +371,8 @@ namespace HeatLoadExcel.ViewModel
 
             for(int i = 0; i < predictions.Count(); i++)
             {
-                int priorMeasurement3 = HeatMath.BackwardDelay(R, i, predictions);
-                predictions[i].ReturnedTemperature = predictions[priorMeasurement3].HotOut;
+                int priorPrediction = HeatMath.BackwardDelay(R, i, predictions);
+                predictions[i].ReturnedTemperature = predictions[priorPrediction].HotOut;
             }
             
             this.predictions = predictions;
