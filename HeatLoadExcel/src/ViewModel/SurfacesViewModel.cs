@@ -242,14 +242,12 @@ namespace HeatLoadExcel.ViewModel
 				}
 			}
 
-			GeometryModel3D s = new GeometryModel3D
+			return new GeometryModel3D
 			{
 				Geometry = mesh,
 				Material = material,
 				BackMaterial = backMaterial
 			};
-
-			return s;
 		}
 
 		/// <summary>
@@ -282,14 +280,12 @@ namespace HeatLoadExcel.ViewModel
 				Add3DCube(mesh, newPoint, 0.1f);
 			}
 
-			GeometryModel3D s = new GeometryModel3D
+			return new GeometryModel3D
 			{
 				Geometry = mesh,
 				Material = material,
 				BackMaterial = backMaterial
 			};
-
-			return s;
 		}
 
 		/// <summary>
