@@ -70,9 +70,7 @@ namespace HeatLoadExcel.Service
                 {
                     var values = evolutionAlgorithm.GetPositionsToEvaluate();
 
-                    double[] fitnesses;
-
-                    fitnesses = values.AsParallel().AsOrdered().Select(value => fitnessFunction.Evaluate(value)).ToArray();
+                    double[] fitnesses = values.AsParallel().AsOrdered().Select(value => fitnessFunction.Evaluate(value)).ToArray();
                     
 
                     evolutionAlgorithm.UpdatePositions(fitnesses);
